@@ -121,6 +121,8 @@ public class PurchaseHandler : MonoBehaviour
     {
         foreach (Product p in products)
         {
+            if(ActiveDebugLogs)
+                Debug.Log("Product : " + p.name + " " + p.id);
         }
     }
     public void onProductRequestFailure(string message)

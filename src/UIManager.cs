@@ -194,10 +194,12 @@ public class UIManager : MonoBehaviour
         {
             qoruitineActive = false;
         }
-        // A fill of 0.9 or more counts as parked. The bar resets to 0 before completion is raised.
+        // A fill of 0.9 or more counts as parked. The bar resets to 0 and stops filling before
+        // completion is raised.
         if (parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount >= 0.9f)
         {
             parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount = 0f;
+            CancelInvoke("SmoothBarFillpos");
             EventManager.GameCompleteEvent();
         }
     }
@@ -325,7 +327,14 @@ public class UIManager : MonoBehaviour
     }
     void TimeUp()
     {
+        TimeUpDialoge.SetActive(true);
     }
-    void RateUsActive() { }
-    void RateUsDeactive() { }
+    void RateUsActive()
+    {
+        RateUsDialoge.SetActive(true);
+    }
+    void RateUsDeactive()
+    {
+        RateUsDialoge.SetActive(false);
+    }
 }

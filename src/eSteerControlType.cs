@@ -1,0 +1,6 @@
+public enum eSteerControlType
+{
+    SteeringButton,
+    SteeringWheel,
+    SteeringTilt
+}

@@ -1,0 +1,5 @@
+public enum eVehicleTransmitionType
+{
+    Automatic,
+    Manual
+}
