@@ -50,12 +50,12 @@ public static class Host
         Engine.Frame();
     }
 
-    // The last argument takes the rest of the line, so a text may hold spaces.
+    // The last argument takes the rest of the line, so a text may hold spaces; a missing one is empty.
     static void Call(object target, MethodInfo m, string rest)
     {
         ParameterInfo[] ps = m.GetParameters();
-        string[] args = ps.Length == 0 ? new string[0] : rest.Split(' ', ps.Length);
-        m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, ps.Select((p, i) => Arg(args[i], p.ParameterType)).ToArray(), null);
+        string[] args = (rest ?? "").Split(' ', Math.Max(1, ps.Length));
+        m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, ps.Select((p, i) => Arg(i < args.Length ? args[i] : "", p.ParameterType)).ToArray(), null);
     }
 
     static object Arg(string s, Type t)

@@ -176,6 +176,7 @@ namespace UnityEngine
                 Send(c, "Update");
             foreach (var t in timers.Where(t => t.at <= Time.time).ToList())
             {
+                if (!timers.Contains(t)) continue;
                 if (t.repeat > 0) t.at += t.repeat; else timers.Remove(t);
                 if (!t.owner.gameObject.destroyed) Send(t.owner, t.method);
             }
