@@ -23,7 +23,8 @@ public static class Host
                            from c in g.GetComponents<MonoBehaviour>()
                            from m in c.GetType().GetMethods()
                            where m.Name == words[1] && m.GetParameters().Length == (rest == null ? 0 : 1)
-                           select (c, m)).First();
+                           select (c, m)).FirstOrDefault();
+                if (tap.m == null) throw new ArgumentException("no handler " + words[1] + " in the open scene");
                 Call(tap.c, tap.m, rest);
                 break;
             case "key":
