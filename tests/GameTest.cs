@@ -68,4 +68,6 @@ public abstract class GameTest
     protected static bool Shown(string name) => GameObject.Find(name) != null;
 
     protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
+
+    protected static float ScaleOf(string name) => GameObject.Find(name).transform.localScale.x;
 }

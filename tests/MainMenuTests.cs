@@ -146,8 +146,8 @@ public class MainMenuTests : GameTest
         Assert.False(Shown("moreGame"));
 
         Do("tap feedBack FeedbackBtn");
-        Assert.Equal(0.8f, GameObject.Find("FeedbackBtn").transform.localScale.x);
+        Assert.Equal(0.8f, ScaleOf("FeedbackBtn"));
         Do("tap buttonUnPress FeedbackBtn");
-        Assert.Equal(1f, GameObject.Find("FeedbackBtn").transform.localScale.x);
+        Assert.Equal(1f, ScaleOf("FeedbackBtn"));
     }
 }

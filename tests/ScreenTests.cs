@@ -110,9 +110,9 @@ public class ScreenTests : GameTest
         Do("tap LockDialogeOkBtn OkBtn");
         Assert.False(Shown("lockDialog"));
         Do("tap Start LevelBtn");
-        Assert.Equal(0.8f, GameObject.Find("LevelBtn").transform.localScale.x);
+        Assert.Equal(0.8f, ScaleOf("LevelBtn"));
         Do("tap ButtonReleased LevelBtn");
-        Assert.Equal(1f, GameObject.Find("LevelBtn").transform.localScale.x);
+        Assert.Equal(1f, ScaleOf("LevelBtn"));
     }
 
     [Fact]
