@@ -201,7 +201,7 @@ public class MainMenuScipt : MonoBehaviour
         SettingDialoge.transform.GetChild(0).GetComponent<Animator>().SetBool("out", true);
         // The dialog stays active for the delay so its "out" animation can run. Only then is it
         // deactivated.
-        Invoke("DisableSettingDialoge", GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
+        Invoke("DisableSettingDialoge", SettingDialoge.transform.GetChild(0).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
     }
     void DisableSettingDialoge()
     {
@@ -220,7 +220,7 @@ public class MainMenuScipt : MonoBehaviour
         EventManager.ClickSoundEvent.Invoke();
         signPanel.transform.GetChild(1).GetComponent<Animator>().SetBool("in", false);
         signPanel.transform.GetChild(1).GetComponent<Animator>().SetBool("out", true);
-        Invoke("signPanelClose", GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
+        Invoke("signPanelClose", signPanel.transform.GetChild(1).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
     }
     void signPanelClose() {
         signPanel.SetActive(false);
@@ -237,7 +237,7 @@ public class MainMenuScipt : MonoBehaviour
         EventManager.ClickSoundEvent.Invoke();
         shopPanel.transform.GetChild(1).GetComponent<Animator>().SetBool("in", false);
         shopPanel.transform.GetChild(1).GetComponent<Animator>().SetBool("out", true);
-        Invoke("shopPanelClose", GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
+        Invoke("shopPanelClose", shopPanel.transform.GetChild(1).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
     }
     void shopPanelClose()
     {

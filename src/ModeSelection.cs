@@ -159,7 +159,7 @@ public class ModeSelection : MonoBehaviour {
     }
 
     IEnumerator SceneChange(int num) {
-        yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0).Length);
+        yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
         // Only career mode (num 1) loads here, going to the next build index.
         if (num == 1) {
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + num);

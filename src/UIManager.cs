@@ -164,6 +164,10 @@ public class UIManager : MonoBehaviour
     void ParkingBarProgress(float temp)
     {
         value = temp;
+        // A new target replaces the running fill or shrink, and its step starts again from zero.
+        CancelInvoke("SmoothBarFillpos");
+        CancelInvoke("SmoothBarFillNeg");
+        smooth = 0f;
         if (temp > 0)
         {
             InvokeRepeating("SmoothBarFillpos", .1F, .1F);

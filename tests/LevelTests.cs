@@ -103,7 +103,11 @@ public class LevelTests : GameTest
         Assert.True(Shown("parkingBar"));
         Assert.InRange(GameObject.Find("parkingFill").GetComponent<Image>().fillAmount, 0.5f, 0.6f);
         Assert.False(Shown("GameCompleteDialoge"));
-        Do("event ParkingBarProgressEvent 1", "wait 5");
+        // Leaving the spot and coming back raises the event again; the bar settles at the target.
+        Do("event ParkingBarProgressEvent 0", "wait 100", "event ParkingBarProgressEvent 0.5", "wait 15");
+        Assert.InRange(GameObject.Find("parkingFill").GetComponent<Image>().fillAmount, 0.5f, 0.55f);
+        Assert.False(Shown("GameCompleteDialoge"));
+        Do("event ParkingBarProgressEvent 1", "wait 10");
         Assert.True(Shown("GameCompleteDialoge"));
         Assert.Equal(100, PlayerPrefs.GetInt(AdsManager.Money));
 
