@@ -26,18 +26,18 @@ public class UIManager : MonoBehaviour
     /// PlayerPrefs key holding one comma-separated flag per level. "true" means that level's
     /// completion reward has not been paid yet.
     /// </summary>
-    string isFristComplete = "isFristComplete";
+    string isFirstComplete = "isFristComplete";
     void Start()
     {
         // The key is seeded only when absent, so saved flags survive restarts. Changing the level
         // count needs both this string and GameCompleteMoney resized.
-        if (!PlayerPrefs.HasKey(isFristComplete)) {
-            PlayerPrefs.SetString(isFristComplete, "true,true,true,true,true,true,true,true,true,true");
+        if (!PlayerPrefs.HasKey(isFirstComplete)) {
+            PlayerPrefs.SetString(isFirstComplete, "true,true,true,true,true,true,true,true,true,true");
         }
     }
     void OnEnable()
     {
-        EventManager.SwitchToolControlsEvent += SwitchVehicleCoontrols;
+        EventManager.SwitchToolControlsEvent += SwitchVehicleControls;
         EventManager.SwitchSteerControlEvent += SetSteerControlsUI;
         EventManager.StartEngineEvent += SetEngineStartButtons;
         EventManager.VehicleTransmitionTypeEvent += SetManualGearBox;
@@ -58,7 +58,7 @@ public class UIManager : MonoBehaviour
 
     void OnDisable()
     {
-        EventManager.SwitchToolControlsEvent -= SwitchVehicleCoontrols;
+        EventManager.SwitchToolControlsEvent -= SwitchVehicleControls;
         EventManager.SwitchSteerControlEvent -= SetSteerControlsUI;
         EventManager.StartEngineEvent -= SetEngineStartButtons;
         EventManager.VehicleTransmitionTypeEvent -= SetManualGearBox;
@@ -86,9 +86,9 @@ public class UIManager : MonoBehaviour
     {
         helpScreen.SetActive(isActive);
     }
-    void SwitchVehicleCoontrols(bool temp)
+    void SwitchVehicleControls(bool isToolControls)
     {
-        if (temp)
+        if (isToolControls)
         {
 
             // helpScreenDone is not saved, so the help screen opens on the first switch to tool
@@ -153,33 +153,33 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    void ActiveParkingbar(bool temp)
+    void ActiveParkingbar(bool isActive)
     {
-        parkingBar.SetActive(temp);
+        parkingBar.SetActive(isActive);
     }
 
     /// <summary>
     /// value is the target fill. Growth and shrink run on 0.1 s repeating invokes.
     /// </summary>
-    void ParkingBarProgress(float temp)
+    void ParkingBarProgress(float target)
     {
-        value = temp;
+        value = target;
         // A new target replaces the running fill or shrink, and its step starts again from zero.
         CancelInvoke("SmoothBarFillpos");
         CancelInvoke("SmoothBarFillNeg");
         smooth = 0f;
-        if (temp > 0)
+        if (target > 0)
         {
             InvokeRepeating("SmoothBarFillpos", .1F, .1F);
         }
         else
         {
-            value = temp;
+            value = target;
             InvokeRepeating("SmoothBarFillNeg", .1F, .1F);
         }
     }
 
-    bool qoruitineActive = false;
+    bool isFilling = false;
 
     /// <summary>
     /// The step grows by 0.0001 every tick, so filling accelerates. After 10 ticks from a zero
@@ -191,12 +191,12 @@ public class UIManager : MonoBehaviour
         // The bar fills while at or below the target, so it can overshoot by one step.
         if (parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount <= value)
         {
-            qoruitineActive = true;
+            isFilling = true;
             parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount += smooth;
         }
         else
         {
-            qoruitineActive = false;
+            isFilling = false;
         }
         // A fill of 0.9 or more counts as parked. The bar resets to 0 and stops filling before
         // completion is raised.
@@ -208,33 +208,33 @@ public class UIManager : MonoBehaviour
         }
     }
 
-    bool qoruitineActive1 = false;
+    bool isShrinking = false;
     void SmoothBarFillNeg()
     {
         smooth += 0.0001f;
         // Shrinking stops at the target or just under 0.01, whichever comes first.
         if (parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount >= value && parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount >= 0.01f)
         {
-            qoruitineActive1 = true;
+            isShrinking = true;
             parkingBar.transform.GetChild(0).GetComponent<Image>().fillAmount -= smooth;
         }
         else
         {
-            qoruitineActive1 = false;
+            isShrinking = false;
         }
     }
 
-    void SetEngineStartButtons(bool temp)
+    void SetEngineStartButtons(bool isActive)
     {
-        EngineOnButton.SetActive(temp);
+        EngineOnButton.SetActive(isActive);
     }
 
     /// <summary>
     /// An automatic gearbox uses the handbrake button. A manual one shows the gearbox instead.
     /// </summary>
-    void SetManualGearBox(eVehicleTransmitionType vehicle_T_Type)
+    void SetManualGearBox(eVehicleTransmitionType transmissionType)
     {
-        switch (vehicle_T_Type)
+        switch (transmissionType)
         {
             case eVehicleTransmitionType.Automatic:
                 VehicleControls.SetActive(true);
@@ -309,12 +309,12 @@ public class UIManager : MonoBehaviour
         }
         // The reward is paid once per level. The flag is flipped and saved right after paying, so
         // replays skip it.
-        string[] isfrist = PlayerPrefs.GetString(isFristComplete).Split(',');
-        if (isfrist[PlayerPrefs.GetInt("levelno") - 1].Equals("true"))
+        string[] isFirst = PlayerPrefs.GetString(isFirstComplete).Split(',');
+        if (isFirst[PlayerPrefs.GetInt("levelno") - 1].Equals("true"))
         {
             AdsManager._instance.addMoney(GameCompleteMoney[PlayerPrefs.GetInt("levelno") - 1]);
-            isfrist[PlayerPrefs.GetInt("levelno") - 1] = "false";
-            PlayerPrefs.SetString(isFristComplete, string.Join(",", isfrist));
+            isFirst[PlayerPrefs.GetInt("levelno") - 1] = "false";
+            PlayerPrefs.SetString(isFirstComplete, string.Join(",", isFirst));
             textMoney.GetComponent<Text>().text = GameCompleteMoney[PlayerPrefs.GetInt("levelno") - 1]+ "钞票";
         }
         else
