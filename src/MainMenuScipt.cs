@@ -73,12 +73,12 @@ public class MainMenuScipt : MonoBehaviour
 
     public void getIsSign()
     {
-        // Today at midnight. ts.Days is 1 or more only when the stored date falls on an earlier
+        // Today at midnight. sinceSign.Days is 1 or more only when the stored date falls on an earlier
         // calendar day.
-        DateTime d1 = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-        DateTime d2 = DateTime.Parse(PlayerPrefs.GetString("signTime"));
-        TimeSpan ts = d1.Subtract(d2);
-        if (ts.Days >= 1)
+        DateTime today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+        DateTime signDay = DateTime.Parse(PlayerPrefs.GetString("signTime"));
+        TimeSpan sinceSign = today.Subtract(signDay);
+        if (sinceSign.Days >= 1)
         {
             signBtn.GetComponent<Animator>().enabled = true;
         }

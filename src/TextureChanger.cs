@@ -33,13 +33,13 @@ public class TextureChanger : MonoBehaviour
         if (ExcavatorDiging.isdigg)
         {
             {
-                int tempX = (int)Mathf.Lerp(0, xRes, Mathf.InverseLerp(0, tData.size.x, ExcavatorDiging.hitPoint.x));
-                int tempY = (int)Mathf.Lerp(0, yRes, Mathf.InverseLerp(0, tData.size.z, ExcavatorDiging.hitPoint.z));
+                int centerX = (int)Mathf.Lerp(0, xRes, Mathf.InverseLerp(0, tData.size.x, ExcavatorDiging.hitPoint.x));
+                int centerY = (int)Mathf.Lerp(0, yRes, Mathf.InverseLerp(0, tData.size.z, ExcavatorDiging.hitPoint.z));
 
-                tempX = Mathf.Clamp(tempX, tex.width / 2, xRes - tex.width / 2);
-                tempY = Mathf.Clamp(tempY, tex.height / 2, yRes - tex.height / 2);
+                centerX = Mathf.Clamp(centerX, tex.width / 2, xRes - tex.width / 2);
+                centerY = Mathf.Clamp(centerY, tex.height / 2, yRes - tex.height / 2);
 
-                float[,,] texture = tData.GetAlphamaps(tempX - tex.width / 2, tempY - tex.height / 2, tex.width, tex.height);
+                float[,,] alphamaps = tData.GetAlphamaps(centerX - tex.width / 2, centerY - tex.height / 2, tex.width, tex.height);
                 for (x = 0; x < tex.height; x++)
                 {
                     for (y = 0; y < tex.width; y++)
@@ -47,13 +47,13 @@ public class TextureChanger : MonoBehaviour
                         for (z = 0; z < layers; z++)
                         {
                             if (z == 1)
-                                texture[x, y, z] += craterData[x * tex.width + y].a;
+                                alphamaps[x, y, z] += craterData[x * tex.width + y].a;
                             else
-                                texture[x, y, z] -= craterData[x * tex.width + y].a;
+                                alphamaps[x, y, z] -= craterData[x * tex.width + y].a;
                         }
                     }
                 }
-                tData.SetAlphamaps(tempX - tex.width / 2, tempY - tex.height / 2, texture);
+                tData.SetAlphamaps(centerX - tex.width / 2, centerY - tex.height / 2, alphamaps);
                 
             }
         }

@@ -34,9 +34,9 @@ public class VehicleManager : MonoBehaviour
     /// Tool mode freezes the vehicle. On level 7 only Z position is locked, so it can still move on
     /// X/Y and rotate.
     /// </summary>
-    void FreezeVehicle(bool temp)
+    void FreezeVehicle(bool freeze)
     {
-        if (temp)
+        if (freeze)
         {
             if (PlayerPrefs.GetInt("levelno") != 7)
             {
